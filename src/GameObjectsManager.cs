@@ -1,6 +1,7 @@
 /*
  * Holds static lists of boxes, mimics and sliders and level-wide flags. Awake resets them all for
- * each scene. Update sets anyBoxIsMoving when any registered slider is sliding.
+ * each scene. Update sets anyBoxIsMoving when any registered slider is sliding, and boxesAreDown
+ * once allBoxesInPlace is set and every registered box is down.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -63,6 +64,7 @@ public class GameObjectsManager : MonoBehaviour {
 			}
 		}
 		anyBoxIsMoving = temp;
+		boxesAreDown = allBoxesInPlace && boxes.TrueForAll(box => box.isDown);
 	}
 
 	/// <summary>
