@@ -213,6 +213,7 @@ public static class Game
 		string verb = words.FirstOrDefault() ?? "";
 		string argument = words.Length > 1 ? words[1] : "";
 		Options options = UnityEngine.Object.FindObjectOfType<Options>();
+		float Number() => float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
 		switch (verb)
 		{
 		case "swipe":
@@ -227,7 +228,8 @@ public static class Game
 			Frame(new Touch { position = rightHalf, phase = TouchPhase.Ended, tapCount = 1 });
 			break;
 		case "wait":
-			for (int i = 0; i < float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture) * 60; i++)
+			float frames = Number() * 60;
+			for (int i = 0; i < frames; i++)
 			{
 				Frame();
 			}
@@ -254,11 +256,11 @@ public static class Game
 			GameState.EraseProgress();
 			break;
 		case "sfx" when options != null:
-			options.soundFXSlider.value = float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
+			options.soundFXSlider.value = Number();
 			options.SoundFXSlider(options.soundFXSlider.value);
 			break;
 		case "music" when options != null:
-			options.musicSlider.value = float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
+			options.musicSlider.value = Number();
 			options.MusicSlider(options.musicSlider.value);
 			break;
 		case "backgrounds" when options != null:
