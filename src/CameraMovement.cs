@@ -38,8 +38,8 @@ public class CameraMovement : MonoBehaviour {
 				transform.rotation = Quaternion.Euler(newPitch, transform.rotation.eulerAngles.y, 0);
 				transform.position = pivot - transform.rotation * Vector3.forward * distance;
 			}
-			// ended touches free their records for the next finger
-			if (touch.phase == TouchPhase.Ended)
+			// ended or cancelled touches free their records for the next finger
+			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				TouchData.ResetUnusedTouches();
 			}

@@ -61,7 +61,7 @@ public class GameState : MonoBehaviour {
 
 	public static void EraseProgress()
 	{
-		// Only the saved value changes; levelsUnlocked keeps its value until Awake reads it again.
+		levelsUnlocked = 1;
 		PlayerPrefs.SetInt(luKey, 1);
 	}
 

@@ -185,8 +185,8 @@ public class PlayerMovement : MonoBehaviour {
 			}
 		}
 
-		// This counts every frame in which a direction is set, not each finished slide.
-		if (inputDirection != InputDirection.none)
+		// A slide started this frame sets moving, so only moves that start are counted.
+		if (inputDirection != InputDirection.none && slider.moving)
 			numMoves++;
 	}
 

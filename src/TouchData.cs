@@ -48,7 +48,7 @@ public class TouchData {
 				touchData[touch.fingerId].currentTime = Time.time;
 			}
 			
-			if (touch.phase == TouchPhase.Ended && touchData[touch.fingerId].endTime == 0)
+			if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touchData[touch.fingerId].endTime == 0)
 			{
 				touchData[touch.fingerId].endTime = Time.time;
 			}

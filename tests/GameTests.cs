@@ -133,6 +133,8 @@ public class GameTests
 		Assert.Equal("####\n#P.#\n####", Board());
 		Run("erase");
 		Assert.Equal(1, PlayerPrefs.GetInt("levelsUnlocked"));
+		Run("play 1", "next");
+		Assert.Equal(2, PlayerPrefs.GetInt("levelsUnlocked"));
 	}
 
 	[Fact]
@@ -167,7 +169,9 @@ public class GameTests
 	[Fact]
 	public void TheTutorialPassesItsPartsIntoLevel1()
 	{
-		Start("Tutorial player\n#####\n#.P.#\n#####\n\nLevel1\n#P#", "load Tutorial", "swipe right", "swipe left", "swipe right", "swipe left", "swipe right", "swipe left", "wait 1");
+		Start("Tutorial player\n#####\n#.P.#\n#####\n\nLevel1\n#P#", "load Tutorial", "swipe up", "swipe up", "swipe up", "wait 1");
+		Assert.DoesNotContain("sound cameraMessage", output.ToString());
+		Run("swipe right", "swipe left", "swipe right", "swipe left", "swipe right", "swipe left", "wait 1");
 		Assert.Contains("sound cameraMessage", output.ToString());
 		Run("camera up", "camera down", "camera up", "wait 2.5");
 		Assert.Equal("Tutorial", Scene);
