@@ -55,15 +55,15 @@ public class GameObjectsManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		bool temp = false;
+		bool anySliderMoving = false;
 		foreach (Slider slider in sliders)
 		{
 			if (slider != null && slider.moving)
 			{
-				temp = true;
+				anySliderMoving = true;
 			}
 		}
-		anyBoxIsMoving = temp;
+		anyBoxIsMoving = anySliderMoving;
 		boxesAreDown = allBoxesInPlace && boxes.TrueForAll(box => box.isDown);
 	}
 
