@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, then the rules the jobs rest on; scenes come from the example's builder.</summary>
+/// <summary>Each part of the game played through, then the rules the parts rest on; scenes come from the example's builder.</summary>
 public class GameTests
 {
 	const string LevelEnd = "Level1\n#########\n#._E....#\n#.BB_.._#\n#.P...M.#\n#########\n\nLevel2\n#P#\n";
